@@ -1,0 +1,81 @@
+using App1.Models;
+using App1.Views;
+using Newtonsoft.Json;
+using System;
+using System.Collections.ObjectModel;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace App1.ViewModels
+{
+
+    /// <summary>
+    /// Loads the replies to one question and updates the read flags.
+    /// </summary>
+    public class ItemDetailViewModel : BaseViewModel
+    {
+        public ObservableCollection<Replygua> ReplyguaItems { get; }
+
+
+
+        public ItemDetailViewModel()
+        {          
+          
+
+            ReplyguaItems = new ObservableCollection<Replygua>();
+        }
+
+        /// <summary>
+        /// Posts the read flag for a question. On a positive server result it returns true and
+        /// raises app-wide events so counters and the question list refresh.
+        /// </summary>
+        public async Task<bool> uPRead(int guid,int who,int read)
+        {
+            bool rb = false;
+            var formdata = new MultipartFormDataContent();
+            formdata.Add(new StringContent(guid.ToString()), "guid");
+            formdata.Add(new StringContent(who.ToString()), "who");
+            formdata.Add(new StringContent(read.ToString()), "read");
+            // The form is disposed only after the post finishes, because the request body reads
+            // from it.
+            string result = await HttpClientHelper.GetResponseByPost(formdata, HomePage.url + "/api/Gua/UpReadReplygua");
+            formdata.Dispose();
+
+            if (JsonConvert.DeserializeObject<int>(result) > 0)
+            {
+                rb = true;
+
+                App.OnChangeAskChanged();
+                App.OnNumChanged();
+            }
+            return rb;
+        }
+
+        public async Task ExecuteLoadItemsCommand(int guid)
+        {
+            IsBusy = true;
+
+            try
+            {
+                // Clears the list first, so a failed fetch, which the catch swallows, leaves it
+                // empty instead of stale.
+                ReplyguaItems.Clear();
+                var items = await DataStore.GetReplyguasAsync(guid);
+                foreach (var item in items)
+                {
+                    ReplyguaItems.Add(item);
+                }
+            }
+            catch (Exception ex)
+            {
+            }
+            finally
+            {
+                IsBusy = false;
+            }
+        }
+
+      
+    }
+}
