@@ -9,6 +9,22 @@ namespace App1.Droid
 		{
 			Android.Runtime.ResourceIdManager.UpdateIdValues();
 		}
+		
+		public partial class Raw
+		{
+			
+			// aapt resource value: 0x7f120000
+			public const int warning = 2131820544;
+			
+			static Raw()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Raw()
+			{
+			}
+		}
 	}
 }
 #pragma warning restore 1591

@@ -8,6 +8,8 @@ using System;
 using System.IO;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(App1.Droid.VersionManager))]
+
 namespace App1.Droid
 {
     public class VersionManager : IVersionManager

@@ -49,16 +49,23 @@ namespace App1.ViewModels
                 OnPropertyChanged("IsRefreshing");
             }
         }
+        /// <summary>
+        /// Pull to refresh: reloads the counts, then ends the refresh.
+        /// </summary>
         async Task RefreshPage()
         {
-            // Only sets the flag to true, and nothing here sets it back to false.
             IsRefreshing = true;
+            if (UserInf.Role != 3)
+            {
+                await GetStatistical();
+            }
+            IsRefreshing = false;
         }
         /// <summary>
         /// Runs without being awaited from the constructor, and the bound value fills in when the
         /// response arrives.
         /// </summary>
-        private async void GetStatistical()
+        private async Task GetStatistical()
         {          
             var reViewCount = await HttpClientHelper.GetResponseByGet("/api/Gua/GetStatistical");
             statisticalEntity= JsonConvert.DeserializeObject<StatisticalEntity>(reViewCount);         

@@ -1,7 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 using App1.Converter;
+using App1.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Rg.Plugins.Popup.Pages;
+using Rg.Plugins.Popup.Services;
 
 namespace App1.Views
 {
@@ -14,6 +20,91 @@ namespace App1.Views
     public partial class GuDetailPage : ContentPage
     
     {
+        GuDetailViewModel _viewModel;
+
+        public GuDetailPage()
+        {
+            InitializeComponent();
+            BindingContext = _viewModel = new GuDetailViewModel();
+            ReplyList.ItemTemplate = CreateMessageTemplate();
+            App.ChangeNum += App_ChangeNum;
+        }
+
+        public int ItemId
+        {
+            get => _viewModel.ItemId;
+            set { _viewModel.ItemId = value; Load(); }
+        }
+
+        /// <summary>
+        /// 1 when the asker opens the record, 0 when the diviner does.
+        /// </summary>
+        public int AdminId
+        {
+            get => _viewModel.AdminId;
+            set { _viewModel.AdminId = value; Load(); }
+        }
+
+        /// <summary>
+        /// Once both query values are in: the chart, the replies, and the opener's read flag.
+        /// </summary>
+        private async void Load()
+        {
+            if (ItemId < 0 || AdminId < 0)
+                return;
+            chart.Content = GuaChart.Create(await _viewModel.DataStore.GetItemAsync(ItemId));
+            await _viewModel.ExecuteLoadItemsCommand(ItemId);
+            await _viewModel.uPRead(ItemId, AdminId, 0);
+        }
+
+        private async void App_ChangeNum()
+        {
+            await _viewModel.ExecuteLoadItemsCommand(ItemId);
+        }
+
+        /// <summary>
+        /// 发送: the asker's first message asks the diviner; when no free ask is left, the ask is
+        /// paid first, and only a completed payment (9000) lets it through.
+        /// </summary>
+        private async void Send_Clicked(object sender, EventArgs e)
+        {
+            string text = txtReply.Text;
+            if (string.IsNullOrEmpty(text))
+                return;
+            int result = await _viewModel.DataStore.AddReplyguaAsync(ItemId, text, null);
+            if (result == -1)
+            {
+                string order = await _viewModel.DataStore.GetPayOrderAsync(ItemId);
+                if (await Pay(order) != "9000")
+                {
+                    await PopupNavigation.Instance.PushAsync(new ShowMsg("支付未完成，未能问卦"), true);
+                    return;
+                }
+                result = await _viewModel.DataStore.AddReplyguaAsync(ItemId, text, order.Split('&').First(p => p.StartsWith("out_trade_no=")).Substring(13));
+            }
+            if (result > 0)
+            {
+                txtReply.Text = "";
+                App.OnNumChanged();
+                App.OnChangeAskChanged();
+            }
+        }
+
+        /// <summary>
+        /// Pays through the Android head and gives the resultStatus of its "Payed" message.
+        /// </summary>
+        private static Task<string> Pay(string order)
+        {
+            var payed = new TaskCompletionSource<string>();
+            var subscriber = new object();
+            MessagingCenter.Subscribe<object, IDictionary<string, string>>(subscriber, "Payed", (s, result) =>
+            {
+                MessagingCenter.Unsubscribe<object, IDictionary<string, string>>(subscriber, "Payed");
+                payed.TrySetResult(result["resultStatus"]);
+            });
+            DependencyService.Get<IAlipayService>().PayAsync(order);
+            return payed.Task;
+        }
         /// <summary>
         /// Builds the template for one chat message. Each row carries both a received layout and a
         /// sent layout; the "Who" converters decide which one shows, so the same template serves

@@ -228,7 +228,7 @@ namespace App1.Views
             buttonStack.Children.Add(buttonGrid);
             boardStack.Children.Add(buttonStack);
 
-            board.Children.Add(boardStack);
+            board.Children.Add(boardStack, (Constraint)null);
 
             contentHeight = new Frame
             {

@@ -1,19 +1,13 @@
 using Newtonsoft.Json;
-using App1.Helper;
 using App1.ViewModels;
 using App1.Models;
-using App1.Helper.ApiHelper;
-using App1.Enum;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using App1.Models.Response;
-using App1.Popups;
 using System.Dynamic;
 
 using Xamarin.Essentials;
 using System.Net.NetworkInformation;
 using Xamarin.Forms.Internals;
-using System.Web.Services.Description;
 using static Xamarin.Essentials.Permissions;
 
 namespace App1.Views

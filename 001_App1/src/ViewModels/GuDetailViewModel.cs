@@ -13,13 +13,17 @@ namespace App1.ViewModels
     /// <summary>
     /// Loads the replies to one question and updates the read flags.
     /// </summary>
-    public class ItemDetailViewModel : BaseViewModel
+    public class GuDetailViewModel : BaseViewModel
     {
         public ObservableCollection<Replygua> ReplyguaItems { get; }
 
+        /// <summary>
+        /// The record and the opener's side, from the detail page's query; -1 until set.
+        /// </summary>
+        public int ItemId { get; set; } = -1;
+        public int AdminId { get; set; } = -1;
 
-
-        public ItemDetailViewModel()
+        public GuDetailViewModel()
         {          
           
 
