@@ -127,11 +127,19 @@ namespace Launcher
 
             void Add(Element e, string text, string key = null)
             {
+                (text, key) = (Glyphs(text), Glyphs(key));
                 if (_newLine || _horizontal == 0) _lines.Add(_indent + text);
                 else _lines[_lines.Count - 1] += "  " + text;
                 _newLine = false;
                 _nodes.Add(new Node { El = e, Text = text, Key = key, Root = _root });
             }
+
+            // The icon font's glyphs that the pages use, drawn as the shapes they show.
+            static string Glyphs(string text) => text == null ? null : string.Concat(text.Select(c => c switch
+            {
+                '\uf0aa' => "▲", '\uf0ab' => "▼", '\uf0a2' => "🔔", '\uf27b' => "💬", '\uf111' => "●", '\uf073' => "📅",
+                '\uf007' => "👤", '\uf0ca' => "☰", '\uf2bc' => "📇", '\uf013' => "⚙", '\uf105' => "›", _ => c.ToString(),
+            }));
 
             string Field(string placeholder, Element e) => string.IsNullOrEmpty(placeholder) ? NameOf(e, _root) : placeholder;
 
@@ -174,7 +182,7 @@ namespace Launcher
                         Walk(sv.Content);
                         break;
                     case RefreshView rv:
-                        Add(rv, "(pull to refresh)");
+                        Add(rv, rv.IsRefreshing ? "(refreshing)" : "(pull to refresh)", "pull to refresh");
                         Walk(rv.Content);
                         break;
                     case StackLayout { Orientation: StackOrientation.Horizontal } sl:

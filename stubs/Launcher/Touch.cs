@@ -42,13 +42,14 @@ namespace Launcher
             var s = Draw();
             if (s.Alert != null)  // an alert is modal: only its buttons answer
                 return text == s.Alert.Accept ? Answer(s.Alert, true) : text == s.Alert.Cancel ? Answer(s.Alert, false) : "no such: " + text;
-            var hit = s.Touchable.Where(t => t.Key == text && (t.El is Button || t.El is ImageButton || t.El is SwipeItem || Gesture(t.El).tap != null))
+            var hit = s.Touchable.Where(t => t.Key == text && (t.El is Button || t.El is ImageButton || t.El is SwipeItem || t.El is RefreshView || Gesture(t.El).tap != null))
                 .Skip(n - 1).FirstOrDefault();
             switch (hit?.El)
             {
                 case null: return "no such: " + text + (n > 1 ? " " + n : "");
                 case IButtonController b: b.SendClicked(); break;  // Button, ImageButton
                 case SwipeItem si: si.OnInvoked(); break;          // Command(CommandParameter), Clicked, Invoked
+                case RefreshView rv: rv.IsRefreshing = true; break; // a pull: the view runs its Command
                 case Element e: var (owner, tap) = Gesture(e); tap.SendTapped(owner); break;
             }
             return null;

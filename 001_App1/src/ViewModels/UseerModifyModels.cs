@@ -210,6 +210,10 @@ namespace App1.ViewModels
 
                 if (JsonConvert.DeserializeObject<int>(result) > 0)
                 {
+                    // The saved sign-in follows the change, so the next automatic login still works.
+                    Application.Current.Properties["UserName"] = UserName;
+                    Application.Current.Properties["Password"] = Password;
+                    await Application.Current.SavePropertiesAsync();
                     await PopupNavigation.Instance.PushAsync(new ShowMsg("修改成功"), true);
                 }
             }
@@ -297,6 +301,9 @@ namespace App1.ViewModels
             // previous page.
             if (JsonConvert.DeserializeObject<long>(msg) > 0)
             {
+                // Signs in again so 我的 shows the saved profile.
+                await App.AutoLogin();
+                App.OnNumChanged();
                 await PopupNavigation.Instance.PushAsync(new ShowMsg("保存成功!请登录"), true);
                 await Shell.Current.GoToAsync("..");
             }
