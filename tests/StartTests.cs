@@ -1,0 +1,74 @@
+using System.IO;
+using Launcher;
+using Xunit;
+using static App1.Tests.Phone;
+
+namespace App1.Tests
+{
+    /// <summary>
+    /// The start, the in-app update and the background reconnect (MainActivity, App, UpApp,
+    /// VersionManager, YourJobIntentService).
+    /// </summary>
+    [Collection("app")]
+    public class StartTests
+    {
+        readonly StubServer server;
+
+        public StartTests(StubServer server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void FirstStartAsksConsentThenShowsTheGuest()
+        {
+            string device = Start(server);
+            See("服务协议和隐私政策");
+            Do("tap 同意");
+            Do("tab 我的");
+            See("注册成用户");
+            See("用户登录");
+            Assert.Contains("游客", Screen.Render());
+            // The server's versionCode is the installed one: no update.
+            Assert.DoesNotContain("发现有新的版本", Screen.Render());
+
+            Start(server, device);
+            See("title: 云石子六爻盘");
+            Do("tab 我的");
+            See("用户登录");
+            Assert.DoesNotContain("服务协议和隐私政策", Screen.Render());
+        }
+
+        [Fact]
+        public void NewerVersionOnTheServerIsDownloadedAndInstalled()
+        {
+            using var newer = StubServer.With("--VersionCode", "2");
+            string device = Start(newer);
+            See("发现有新的版本是否要更新？");
+            Do("tap 更新");
+            See("progress 1.00");
+            Until(() => Printed.Contains("start activity: android.intent.action.VIEW content://com.companyname.app1.fileprovider/files/DirectoryDownloads/yyzfs/app.apk application/vnd.android.package-archive"), 10000, "no install intent");
+            Assert.Equal(200000, new FileInfo(Path.Combine(device, "files/DirectoryDownloads/yyzfs/app.apk")).Length);
+            Do("tap 取消");
+            Until(() => !Screen.Render().Contains("发现有新的版本"), 5000, "UpApp stays");
+        }
+
+        [Fact]
+        public void SavedDivinerGetsAHubConnectionFromTheLoop()
+        {
+            string device = StartAgreed(server);
+            Login("guashi", "guashi123");
+            Until(() => Connections() > 0, 10000, "login gave no connection");
+
+            // A new start with the saved sign-in: only the background loop connects.
+            int before = Connections();
+            Start(server, device);
+            Until(() => Connections() > before, 70000, "the loop gave no connection");
+        }
+
+        int Connections()
+        {
+            return server.Output.Split("hub: guashi connected").Length - 1;
+        }
+    }
+}
