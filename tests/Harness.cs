@@ -135,9 +135,13 @@ namespace App1.Tests
             return device;
         }
 
+        /// <summary>Runs a command, waiting up to five seconds for what it names to show.</summary>
         public static void Do(string command)
         {
-            string error = Screen.Do(command);
+            var watch = Stopwatch.StartNew();
+            string error;
+            while ((error = Screen.Do(command)) != null && watch.ElapsedMilliseconds < 5000)
+                Thread.Sleep(100);
             Assert.True(error == null, error + "\n" + Screen.Render());
         }
 
