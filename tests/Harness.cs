@@ -125,9 +125,14 @@ namespace App1.Tests
         {
             device ??= Directory.CreateTempSubdirectory("app1-device").FullName;
             // What a new process has: no signed-in user and no hub connection.
-            SignalRService._hubConnection?.StopAsync().Wait();
-            SignalRService._hubConnection = null;
             Views.HomePage.user = null;
+            if (SignalRService._hubConnection != null)
+            {
+                SignalRService._hubConnection.StopAsync().Wait();
+                SignalRService._hubConnection = null;
+                // Its Closed handler retries after three seconds; with no user it gives up.
+                Thread.Sleep(3500);
+            }
             Views.HomePage.tockenStr = null;
             Views.HomePage.url = server.Url;
             Environment.SetEnvironmentVariable("APP1_DEVICE", device);
