@@ -24,11 +24,18 @@ namespace App1.Tests
         {
             string device = Start(server);
             See("服务协议和隐私政策");
+            Do("tap 《服务协议》和《隐私政策》");
+            Until(() => Printed.Contains("browser: https://www.divination-site.example/yszc.html"), 5000, "no browser");
             Do("tap 同意");
             Do("tab 我的");
             See("注册成用户");
             See("用户登录");
             Assert.Contains("游客", Screen.Render());
+            Assert.DoesNotContain("●", Screen.Render());
+            // The policy page comes from the server the setting names.
+            Do("tap 《服务协议》");
+            See("<h1>隐私政策</h1>");
+            Do("back");
             // The server's versionCode is the installed one: no update.
             Assert.DoesNotContain("发现有新的版本", Screen.Render());
 
