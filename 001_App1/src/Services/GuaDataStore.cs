@@ -36,7 +36,7 @@ namespace App1.Services
 
         public Task<int> ExampDelete(int id)
         {
-            return Post("/api/Gua/ExampDelete", ("id", id.ToString()));
+            return Post<int>("/api/Gua/ExampDelete", ("id", id.ToString()));
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace App1.Services
         /// </summary>
         public async Task<int> UpExampRemark(int id, string remark)
         {
-            int result = await Post("/api/Gua/UpExampRemark", ("id", id.ToString()), ("Remark", remark ?? ""));
+            int result = await Post<int>("/api/Gua/UpExampRemark", ("id", id.ToString()), ("Remark", remark ?? ""));
             App.OnNumChanged();
             App.OnChangeAskChanged();
             return result;
@@ -60,21 +60,20 @@ namespace App1.Services
         /// </summary>
         public Task<int> AddReplyguaAsync(int guid, string content, string outTradeNo)
         {
-            return Post("/api/Gua/AddReplygua", ("guid", guid.ToString()), ("TheContent", content), ("out_trade_no", outTradeNo ?? ""));
+            return Post<int>("/api/Gua/AddReplygua", ("guid", guid.ToString()), ("TheContent", content), ("out_trade_no", outTradeNo ?? ""));
         }
 
-        public async Task<string> GetPayOrderAsync(int guid)
+        public Task<string> GetPayOrderAsync(int guid)
         {
-            var formdata = new MultipartFormDataContent { { new StringContent(guid.ToString()), "guid" } };
-            return JsonConvert.DeserializeObject<string>(await HttpClientHelper.GetResponseByPost(formdata, HomePage.url + "/api/Gua/GetPayOrder"));
+            return Post<string>("/api/Gua/GetPayOrder", ("guid", guid.ToString()));
         }
 
-        private async Task<int> Post(string path, params (string name, string value)[] fields)
+        private async Task<T> Post<T>(string path, params (string name, string value)[] fields)
         {
             var formdata = new MultipartFormDataContent();
             foreach (var field in fields)
                 formdata.Add(new StringContent(field.value), field.name);
-            return JsonConvert.DeserializeObject<int>(await HttpClientHelper.GetResponseByPost(formdata, HomePage.url + path));
+            return JsonConvert.DeserializeObject<T>(await HttpClientHelper.GetResponseByPost(formdata, HomePage.url + path));
         }
     }
 }
