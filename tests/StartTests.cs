@@ -58,6 +58,13 @@ namespace App1.Tests
             Assert.Equal(200000, new FileInfo(Path.Combine(device, "files/DirectoryDownloads/yyzfs/app.apk")).Length);
             Do("tap 取消");
             Until(() => !Screen.Render().Contains("发现有新的版本"), 5000, "UpApp stays");
+
+            // With the server gone, the failed download shows in the popup.
+            Start(newer, device);
+            See("发现有新的版本是否要更新？");
+            newer.Dispose();
+            Do("tap 更新");
+            See("更新失败");
         }
 
         [Fact]

@@ -15,7 +15,7 @@ namespace App1
     {
         long VersionCode { get; }
         event CountNumberHandler CountNumberEvent;
-        void Update(string apkurl);
+        Task Update(string apkurl);
     }
 
     public interface IReadWritePermission

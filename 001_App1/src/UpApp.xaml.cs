@@ -29,7 +29,17 @@ namespace App1
             labMsg.IsVisible = false;
             var urlEdit = HomePage.url;
             urlEdit += "/api/Account/DownLoadApp";
-            versionM.Update(urlEdit);
+            try
+            {
+                await versionM.Update(urlEdit);
+            }
+            catch (Exception ex)
+            {
+                // A failed download shows its error in the message's place.
+                progress.IsVisible = false;
+                labMsg.IsVisible = true;
+                labMsg.Text = "更新失败：" + ex.Message;
+            }
         }
 
         private async void But_qx_Clicked(object sender, EventArgs e)//取消

@@ -18,15 +18,15 @@ namespace App1.Droid
         {
             Java.Lang.Runtime runtime = Java.Lang.Runtime.GetRuntime();
             var activity = Xamarin.Forms.Forms.Context as Android.App.Activity;
-            // PayV2 blocks until the payment flow ends, so it runs off the calling thread, but
-            // Wait() still holds this caller until it finishes.
-            Task.Run(() =>
+            // PayV2 blocks until the payment flow ends, so it runs off the calling thread, which
+            // is free while it waits.
+            await Task.Run(() =>
             {
                             PayTask alipay = new PayTask(activity);
                             System.Collections.Generic.IDictionary<string, string> result = alipay.PayV2(body, true);//ZfbPay(填写的订单字符串)
                             MessagingCenter.Send<object, System.Collections.Generic.IDictionary<string, string>>(new object(), "Payed", result);
                     
-            }).Wait();
+            });
 
             // Always true, whatever the payment result was.
             return true;

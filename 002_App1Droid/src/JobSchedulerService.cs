@@ -10,8 +10,8 @@ using Xamarin.Forms;
 namespace App1.Droid
 {
     /// <summary>
-    /// Reconnects through SignalRService every 30 seconds, forever; StartConnection never returns,
-    /// so call it only on a dedicated thread.
+    /// Reconnects through SignalRService every 30 seconds until its thread is interrupted;
+    /// StartConnection blocks till then, so call it only on a dedicated thread.
     /// </summary>
     public class JobSchedulerService : ISignalRService
     {
@@ -33,8 +33,9 @@ namespace App1.Droid
                 }
                 catch (Java.Lang.InterruptedException ex)
                 {
-                    // Restore interrupted state...
+                    // Restore interrupted state and stop.
                     Java.Lang.Thread.CurrentThread().Interrupt();
+                    return;
                 }
                 
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 
@@ -104,9 +105,10 @@ namespace App1.Droid
  
         public override void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Android.Content.PM.Permission[] grantResults)
         {
-            // Asks for write storage again on every permission result before passing the result on
-            // to Essentials.
-            ActivityCompat.RequestPermissions(this, new string[] { "android.permission.WRITE_EXTERNAL_STORAGE" }, requestCode);
+            // Asks for write storage after a result that did not answer it, before passing the
+            // result on to Essentials; its own answer, allowed or denied, asks nothing more.
+            if (!permissions.Contains("android.permission.WRITE_EXTERNAL_STORAGE"))
+                ActivityCompat.RequestPermissions(this, new string[] { "android.permission.WRITE_EXTERNAL_STORAGE" }, requestCode);
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);

@@ -53,9 +53,9 @@ namespace App1.Droid
         /// 下载apk并更新程序
         /// </summary>
         /// <param name="apkurl">String 服务器的网址</param>
-        public void Update(string apkurl)
+        public Task Update(string apkurl)
         {
-            new Task(() =>
+            return Task.Run(() =>
             {
                 int i = 0;
                 int count = 0;
@@ -64,14 +64,12 @@ namespace App1.Droid
                 var url = new Java.Net.URL(apkurl);
                 Java.Net.HttpURLConnection Connection = (Java.Net.HttpURLConnection)url.OpenConnection();
                 Connection.Connect();
-                var inputs = Connection.InputStream;
+                using var inputs = Connection.InputStream;
                 count =Connection.ContentLength;
+                // The app's own external folder needs no storage permission.
                 if (!Directory.Exists(dir))
                 {
-                    if (AndroidX.Core.Content.ContextCompat.CheckSelfPermission(_context, Android.Manifest.Permission.WriteExternalStorage) == Android.Content.PM.Permission.Granted)
-                    {
-                        Directory.CreateDirectory(dir);
-                    }
+                    Directory.CreateDirectory(dir);
                 }
                 else
                 {
@@ -93,8 +91,9 @@ namespace App1.Droid
                         }
                     }
                 }
+                Connection.Disconnect();
                 this.InstallApk(Download_Path);
-            }).Start();
+            });
         }
 
         /// <summary>

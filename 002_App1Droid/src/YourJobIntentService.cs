@@ -19,10 +19,10 @@ namespace App1.Droid
     {
         SignalRService _signalRService;
         /// <summary>
-        /// Loops forever, retrying the connection every 60 seconds while any network is reported
-        /// available; without a network it just sleeps.
+        /// Loops forever on the job's thread, retrying the connection every 60 seconds while any
+        /// network is reported available; without a network it just sleeps.
         /// </summary>
-        protected async override void OnHandleWork(Intent intent)
+        protected override void OnHandleWork(Intent intent)
         {
             // From here you can do the work of connecting to SignalR, but 
             // remember, it has a different context. You must NEVER use UI
@@ -36,14 +36,17 @@ namespace App1.Droid
                     if (NetworkInterface.GetIsNetworkAvailable())
                     {
                         if (_signalRService == null) _signalRService = new SignalRService();
-                        await _signalRService.ReStartConnection();
+                        _signalRService.ReStartConnection().Wait();
                     }
                 }
                 catch (Java.Lang.InterruptedException ex)
                 {
                 }
-                // Blocks the worker thread between attempts; a thrown exception other than
-                // InterruptedException ends the loop.
+                catch (Exception ex)
+                {
+                    Console.WriteLine("SignalR reconnect failed: " + ex.Message);
+                }
+                // Blocks the worker thread between attempts.
                 Java.Lang.Thread.Sleep(60000);
             }
         }

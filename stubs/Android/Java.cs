@@ -80,6 +80,8 @@ namespace Java.Net
 
         public int ContentLength => (int)(response.Content.Headers.ContentLength ?? -1);
 
+        public void Disconnect() => response?.Dispose();
+
         public Stream InputStream =>
             response.IsSuccessStatusCode
                 ? response.Content.ReadAsStreamAsync().GetAwaiter().GetResult()
