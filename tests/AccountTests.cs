@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Launcher;
 using Xunit;
 using static App1.Tests.Phone;
@@ -50,6 +51,8 @@ namespace App1.Tests
             Do("tap 登录");
             See("张三  账号：" + user);
             Assert.Contains("余卦  1", Screen.Render());
+            // The password is kept in secure storage, not in the saved settings.
+            Assert.DoesNotContain("pw1", File.ReadAllText(Path.Combine(device, "properties.xml")));
 
             Do("tap 修改用户信息");
             See("<称呼: 张三>");
@@ -71,6 +74,7 @@ namespace App1.Tests
             Do("type 确认密码 pw2");
             Do("tap 保存账号");
             Close("修改成功");
+            Assert.DoesNotContain("pw2", File.ReadAllText(Path.Combine(device, "properties.xml")));
             Start(server, device);
             Do("tab 我的");
             See("张老三  账号：" + user);
@@ -113,6 +117,29 @@ namespace App1.Tests
             Do("type 手机号 139");
             Do("tap 保存信息");
             Close("地址不能为空");
+
+            // A registration whose account step fails sends no profile.
+            Do("back");
+            Do("tap 注册成用户");
+            foreach (var (field, text) in new[] { ("称呼", "王五"), ("手机号", "137"), ("地址", "上海") })
+                Do($"type {field} {text}");
+            Do("tap 保存信息");
+            Close("用户名不能为空");
+            Assert.DoesNotContain("profile: id 0", server.Output);
+        }
+
+        [Fact]
+        public void ProfileSaveWithTheServerDownSaysItFailed()
+        {
+            using var gone = StubServer.With();
+            StartAgreed(gone);
+            Login("guashi", "guashi123");
+            Do("tap 修改用户信息");
+            Do("type 手机号 139");
+            Do("type 地址 北京");
+            gone.Dispose();
+            Do("tap 保存信息");
+            See("alert: 提示 | 保存失败");
         }
     }
 }

@@ -33,14 +33,20 @@ namespace App1.Tests
         /// <param name="settings">Settings that override appsettings.json, e.g. "--VersionCode", "2".</param>
         public static StubServer With(params string[] settings)
         {
-            return new StubServer(settings);
+            return new StubServer(null, settings);
         }
 
-        StubServer(string[] settings)
+        /// <summary>A new server process on the address of one that has stopped.</summary>
+        public static StubServer At(string url)
+        {
+            return new StubServer(url, new string[0]);
+        }
+
+        StubServer(string url, string[] settings)
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            Url = url ?? "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             // The server is built beside the tests: tests/bin/<Configuration>/net10.0 → stubs/Server/bin/<Configuration>/net10.0.
             var bin = new DirectoryInfo(AppContext.BaseDirectory.TrimEnd('/'));
@@ -63,7 +69,7 @@ namespace App1.Tests
             process.Kill(true);
         }
 
-        public StubServer() : this(new string[0])
+        public StubServer() : this(null, new string[0])
         {
         }
 
@@ -126,12 +132,12 @@ namespace App1.Tests
             device ??= Directory.CreateTempSubdirectory("app1-device").FullName;
             // What a new process has: no signed-in user and no hub connection.
             Views.HomePage.user = null;
-            if (SignalRService._hubConnection != null)
+            var hub = SignalRService._hubConnection;
+            if (hub != null)
             {
-                SignalRService._hubConnection.StopAsync().Wait();
+                // No longer the current connection, so its Closed handler builds no other.
                 SignalRService._hubConnection = null;
-                // Its Closed handler retries after three seconds; with no user it gives up.
-                Thread.Sleep(3500);
+                hub.DisposeAsync().AsTask().Wait();
             }
             Views.HomePage.tockenStr = null;
             Views.HomePage.url = server.Url;

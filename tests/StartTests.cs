@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading;
 using Launcher;
 using Xunit;
 using static App1.Tests.Phone;
@@ -80,9 +81,26 @@ namespace App1.Tests
             Until(() => Connections() > before, 70000, "the loop gave no connection");
         }
 
-        int Connections()
+        [Fact]
+        public void ServerRestartLeavesOneHubConnection()
         {
-            return server.Output.Split("hub: guashi connected").Length - 1;
+            var first = StubServer.With();
+            StartAgreed(first);
+            Login("guashi", "guashi123");
+            Until(() => Connections(first) > 0, 10000, "login gave no connection");
+            first.Dispose();
+            using var second = StubServer.At(first.Url);
+            // The loop's pass while the old connection still reconnects: a new sign-in and connection.
+            new SignalRService().ReStartConnection().Wait();
+            Until(() => Connections(second) > 0, 10000, "no new connection");
+            // The old connection's next reconnect, ten seconds on, would carry the new token too.
+            Thread.Sleep(15000);
+            Assert.Equal(1, Connections(second) - (second.Output.Split("hub: guashi disconnected").Length - 1));
+        }
+
+        int Connections(StubServer on = null)
+        {
+            return (on ?? server).Output.Split("hub: guashi connected").Length - 1;
         }
     }
 }

@@ -4,6 +4,7 @@ using App1.Services;
 using App1.Views;
 using Plugin.LocalNotification;
 using Rg.Plugins.Popup.Services;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace App1
@@ -37,14 +38,16 @@ namespace App1
         }
 
         /// <summary>
-        /// Signs in with the saved user name and password, else as the guest.
+        /// Signs in with the saved user name and the password kept in secure storage, else as the
+        /// guest.
         /// </summary>
-        public static Task<bool> AutoLogin()
+        public static async Task<bool> AutoLogin()
         {
             var properties = Current.Properties;
-            if (properties.ContainsKey("UserName") && properties.ContainsKey("Password"))
-                return HttpClientHelper.Gettocken(properties["UserName"].ToString(), properties["Password"].ToString());
-            return HttpClientHelper.GuestTocken();
+            string password = await SecureStorage.GetAsync("Password");
+            if (properties.ContainsKey("UserName") && password != null)
+                return await HttpClientHelper.Gettocken(properties["UserName"].ToString(), password);
+            return await HttpClientHelper.GuestTocken();
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using Rg.Plugins.Popup.Pages;
 using Microsoft.AspNetCore.SignalR.Client;
 using Microsoft.AspNetCore.Http.Connections;
 using Newtonsoft.Json;
+using Xamarin.Essentials;
 using System.Net.Http.Headers;
 namespace App1
 {
@@ -56,7 +57,7 @@ namespace App1
             if (await HttpClientHelper.Gettocken(userName, Password))
             {
                 Application.Current.Properties["UserName"] = userName;
-                Application.Current.Properties["Password"] = Password;
+                await SecureStorage.SetAsync("Password", Password);
                 await Application.Current.SavePropertiesAsync();
                 r = true;
                 if (await App.AutoLogin())

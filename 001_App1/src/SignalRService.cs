@@ -16,9 +16,9 @@ namespace App1
             {
                 return;
             }
-            // Each call builds a new connection and overwrites the static field, so handlers on
-            // the old one are not removed.
-            _hubConnection = new HubConnectionBuilder()
+            // Each call builds a new connection; the one it replaces is disposed below.
+            var old = _hubConnection;
+            var connection = _hubConnection = new HubConnectionBuilder()
                  .WithUrl($"{Views.HomePage.url}/chat", opt =>
                  {
                      opt.AccessTokenProvider = () => Task.FromResult(Views.HomePage.tockenStr);
@@ -40,12 +40,15 @@ namespace App1
 
             _hubConnection.On<string, string,string>("ReceiveMessage", App.ReceiveMessage);
 
-            // Closed fires only after automatic reconnect gives up, then a fresh connection is
-            // built after a delay.
+            // Closed fires after automatic reconnect gives up, or when a replaced connection is
+            // disposed; only the current one builds a fresh connection, after a delay.
             _hubConnection.Closed += async (error) =>
             {
-                await Reconnect();
+                if (connection == _hubConnection)
+                    await Reconnect();
             };
+            if (old != null)
+                await old.DisposeAsync();
             await _hubConnection.StartAsync();
         }
 
@@ -65,7 +68,7 @@ namespace App1
                 {
 
                     // A connection that is not Connected, including one still reconnecting, is
-                    // replaced only if login succeeds.
+                    // replaced (and the old one disposed) only if login succeeds.
                     if (_hubConnection.State != HubConnectionState.Connected)
                     {
                         if (await App.AutoLogin())
@@ -77,6 +80,7 @@ namespace App1
             }
             catch (Exception ex)
             {
+                Console.WriteLine("SignalR connection failed: " + ex.Message);
             }
 
         }
@@ -105,13 +109,22 @@ namespace App1
             }
         }
         /// <summary>
-        /// Waits 3 seconds before rebuilding so retries do not spin.
+        /// Waits 3 seconds before rebuilding so retries do not spin, and tries again while the
+        /// start fails.
         /// </summary>
         private async Task Reconnect()
         {
             Console.WriteLine("Reconnecting...");
             await Task.Delay(3000); // Delay trước khi thử lại
-            await StartConnection();
+            try
+            {
+                await StartConnection();
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine("SignalR connection failed: " + ex.Message);
+                await Reconnect();
+            }
         }
     }
 }

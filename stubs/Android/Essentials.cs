@@ -1,6 +1,9 @@
 // Stands in for the Android side of Xamarin.Essentials: Platform and Permissions, checked and
-// requested against the device.
+// requested against the device, and SecureStorage, kept by the device's keystore.
+using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using Android;
 using Android.App;
@@ -33,6 +36,60 @@ namespace Xamarin.Essentials
                 Phone.Grant(RequiredPermissions.Select(p => p.androidPermission));
                 return CheckStatusAsync();
             }
+        }
+    }
+
+    /// <summary>
+    /// Each value AES-encrypted under a key that the device keeps apart from the app's settings
+    /// (DEVICE/keystore), one file a key in DEVICE/securestorage.
+    /// </summary>
+    public static class SecureStorage
+    {
+        static string PathOf(string key) => Path.Combine(Directory.CreateDirectory(Path.Combine(Phone.Folder, "securestorage")).FullName, key);
+
+        static byte[] Key
+        {
+            get
+            {
+                var file = Path.Combine(Phone.Folder, "keystore");
+                if (!File.Exists(file))
+                    using (var aes = Aes.Create())
+                        File.WriteAllBytes(file, aes.Key);
+                return File.ReadAllBytes(file);
+            }
+        }
+
+        /// <summary>The value, or null when none is kept.</summary>
+        public static Task<string> GetAsync(string key)
+        {
+            if (!File.Exists(PathOf(key)))
+                return Task.FromResult<string>(null);
+            var data = File.ReadAllBytes(PathOf(key));
+            using (var aes = Aes.Create())
+            {
+                aes.Key = Key;
+                aes.IV = data.Take(16).ToArray();
+                return Task.FromResult(Encoding.UTF8.GetString(aes.CreateDecryptor().TransformFinalBlock(data, 16, data.Length - 16)));
+            }
+        }
+
+        public static Task SetAsync(string key, string value)
+        {
+            using (var aes = Aes.Create())
+            {
+                aes.Key = Key;
+                var plain = Encoding.UTF8.GetBytes(value);
+                File.WriteAllBytes(PathOf(key), aes.IV.Concat(aes.CreateEncryptor().TransformFinalBlock(plain, 0, plain.Length)).ToArray());
+            }
+            return Task.CompletedTask;
+        }
+
+        public static bool Remove(string key)
+        {
+            if (!File.Exists(PathOf(key)))
+                return false;
+            File.Delete(PathOf(key));
+            return true;
         }
     }
 }

@@ -5,6 +5,7 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace App1.ViewModels
@@ -26,6 +27,7 @@ namespace App1.ViewModels
         {
             Application.Current.Properties.Remove("UserName");
             Application.Current.Properties.Remove("Password");
+            SecureStorage.Remove("Password");
             await Application.Current.SavePropertiesAsync();
             HomePage.user = null;
             HomePage.tockenStr = "";

@@ -5,6 +5,8 @@ using Rg.Plugins.Popup.Services;
 using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace App1.ViewModels
@@ -42,7 +44,7 @@ namespace App1.ViewModels
         public UseerModifyModels()
         {
             SaveUseriInfCommand = new Command(OnSaveUseriInf);
-            SaveUserPasswordCommand = new Command(SaveUserPassword);
+            SaveUserPasswordCommand = new Command(async () => await SaveUserPassword());
             CancelCommand = new Command(OnCancel);
             YszcCommand = new Command(Yszc);
             this.PropertyChanged +=
@@ -75,11 +77,8 @@ namespace App1.ViewModels
             {              
                 return userId;
             }
-            // The value is stored before SetProperty compares it, so SetProperty sees no change
-            // and raises no notification.
             set
             {                
-                userId = value;
                 SetProperty(ref userId, value);
                 LoaduserId(value);
             }
@@ -179,7 +178,7 @@ namespace App1.ViewModels
         /// <summary>
         /// 保存修改的账号
         /// </summary>
-        async void SaveUserPassword()
+        async Task SaveUserPassword()
         {
             if (string.IsNullOrEmpty(UserName))
             {
@@ -212,7 +211,7 @@ namespace App1.ViewModels
                 {
                     // The saved sign-in follows the change, so the next automatic login still works.
                     Application.Current.Properties["UserName"] = UserName;
-                    Application.Current.Properties["Password"] = Password;
+                    await SecureStorage.SetAsync("Password", Password);
                     await Application.Current.SavePropertiesAsync();
                     await PopupNavigation.Instance.PushAsync(new ShowMsg("修改成功"), true);
                 }
@@ -251,11 +250,13 @@ namespace App1.ViewModels
         /// </summary>
         async void OnSaveUseriInf()
         {
-           // When no account exists yet, creating one is started first. It is not awaited, so the
-           // checks below run while it is still pending.
+           // When no account exists yet, it is created first; when that fails, its message shows
+           // and no profile is sent.
            if (id==0)//是否先保存账号内容
             {
-                SaveUserPassword();
+                await SaveUserPassword();
+                if (id == 0)
+                    return;
             }
             if (string.IsNullOrEmpty(Nickname))
             {
@@ -293,10 +294,18 @@ namespace App1.ViewModels
 
             HttpContent httpContent = new StringContent(jsonstr);
             httpContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
-            HttpResponseMessage response = await client.PostAsync(HomePage.url + "/api/Account/UpAdmin", httpContent);
-            // Throws on a non-success status, and nothing in this method catches it.
-            response.EnsureSuccessStatusCode();
-            string msg = await response.Content.ReadAsStringAsync();
+            string msg;
+            try
+            {
+                HttpResponseMessage response = await client.PostAsync(HomePage.url + "/api/Account/UpAdmin", httpContent);
+                // A failed status or a failed request is a failed save.
+                response.EnsureSuccessStatusCode();
+                msg = await response.Content.ReadAsStringAsync();
+            }
+            catch (HttpRequestException)
+            {
+                msg = "0";
+            }
             // A positive number in the response means the save worked. Success returns to the
             // previous page.
             if (JsonConvert.DeserializeObject<long>(msg) > 0)
@@ -309,7 +318,7 @@ namespace App1.ViewModels
             }
             else
             {
-                await new Page().DisplayAlert("提示", "保存失败", "确定");
+                await Shell.Current.DisplayAlert("提示", "保存失败", "确定");
             }
         }
     }

@@ -96,7 +96,7 @@ namespace App1.Views
             img2 = new ImageButton { Source = "yao1.png", Margin = new Thickness(10), BackgroundColor = paperColor };
             img2.Clicked += Button3_Clicked;
             coinStack.Children.Add(img2);
-            img3 = new ImageButton { Source = "Yao0.png", Margin = new Thickness(10), BackgroundColor = paperColor };
+            img3 = new ImageButton { Source = "yao0.png", Margin = new Thickness(10), BackgroundColor = paperColor };
             img3.Clicked += Button3_Clicked;
             coinStack.Children.Add(img3);
             dnmnyg.Children.Add(coinStack);
