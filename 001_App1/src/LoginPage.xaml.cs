@@ -46,27 +46,27 @@ namespace App1
 
         private async Task<bool> Gettocken()
         {
-            bool r = false;
+            bool signedIn = false;
             string userName = entryUserName.Text;
-            string Password = entryPassword.Text;
-            if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(Password))
+            string password = entryPassword.Text;
+            if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password))
             {
                 await DisplayAlert("提示", "用户名密码不能为空", "确定");
-                return r;
+                return signedIn;
             }
-            if (await HttpClientHelper.Gettocken(userName, Password))
+            if (await HttpClientHelper.Gettocken(userName, password))
             {
                 Application.Current.Properties["UserName"] = userName;
-                await SecureStorage.SetAsync("Password", Password);
+                await SecureStorage.SetAsync("Password", password);
                 await Application.Current.SavePropertiesAsync();
-                r = true;
+                signedIn = true;
                 if (await App.AutoLogin())
                 {
                     var signalR = new SignalRService();
                     await signalR.StartConnection();
                 }
             }
-            return r;
+            return signedIn;
 
         }
 

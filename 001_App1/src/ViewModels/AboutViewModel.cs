@@ -8,19 +8,19 @@ using Plugin.LocalNotification;
 namespace App1.ViewModels
 {
     /// <summary>
-    /// Shows the test local notification. The method named s is bound to OpenWebCommand.
+    /// Shows the test local notification.
     /// </summary>
     public class AboutViewModel : BaseViewModel
     {
         public AboutViewModel()
         {
             Title = "About";
-            OpenWebCommand = new Command(s);
+            ShowNotificationCommand = new Command(ShowNotification);
         }
 
-        public ICommand OpenWebCommand { get; }
+        public ICommand ShowNotificationCommand { get; }
 
-        public async void s()
+        public async void ShowNotification()
         {
 
             // Asks for notification permission only when it is currently off, then shows the

@@ -40,7 +40,7 @@ namespace App1.ViewModels
             LoadItemsCommand = new Command(async () => await ExecuteLoadItemsCommand());
             ItemTapped = new Command<GuaExample>(OnItemSelected);
             PreviousPageCommand = new Command(PreviousPage);
-            NextPageCommand = new Command(NextPag);
+            NextPageCommand = new Command(NextPage);
             RemarkCommand = new Command<GuaExample>(UpExampRemark);
             DeleteCommand = new Command<GuaExample>(ExampDelete);
         }
@@ -104,7 +104,7 @@ namespace App1.ViewModels
             }
         }
 
-        public async void NextPag(object obj)
+        public async void NextPage(object obj)
         {
             // Advances only while rows remain beyond the current page. For example, with total 25:
             // page 2 shows rows up to 20 and moves on, while page 3 gives 30 and stops.

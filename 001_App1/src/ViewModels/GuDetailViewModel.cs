@@ -36,7 +36,7 @@ namespace App1.ViewModels
         /// </summary>
         public async Task<bool> uPRead(int guid,int who,int read)
         {
-            bool rb = false;
+            bool updated = false;
             var formdata = new MultipartFormDataContent();
             formdata.Add(new StringContent(guid.ToString()), "guid");
             formdata.Add(new StringContent(who.ToString()), "who");
@@ -48,12 +48,12 @@ namespace App1.ViewModels
 
             if (JsonConvert.DeserializeObject<int>(result) > 0)
             {
-                rb = true;
+                updated = true;
 
                 App.OnChangeAskChanged();
                 App.OnNumChanged();
             }
-            return rb;
+            return updated;
         }
 
         public async Task ExecuteLoadItemsCommand(int guid)

@@ -39,7 +39,7 @@ namespace App1.ViewModels
             ItemTapped = new Command<GuaExample>(OnItemSelected);
             AddItemCommand = new Command(OnAddItem);
             PreviousPageCommand = new Command(PreviousPage);
-            NextPageCommand = new Command(NextPag);
+            NextPageCommand = new Command(NextPage);
             RemarkCommand = new Command<GuaExample>(UpExampRemark);
             DeleteCommand = new Command<GuaExample>(ExampDelete);
         }
@@ -105,7 +105,7 @@ namespace App1.ViewModels
             }
         }
 
-        public async void NextPag(object obj)
+        public async void NextPage(object obj)
         {
             // Moves forward only while items remain. For example, with total 10, page 1 gives 10,
             // which is not less than 10, so it stays on page 1.

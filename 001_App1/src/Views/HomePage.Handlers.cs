@@ -22,9 +22,9 @@ namespace App1.Views
         Picker qiGuaFs, pickerYao1, pickerYao2, pickerYao3, pickerYao4, pickerYao5, pickerYao6;
         StackLayout dnmnyg, sdzd;
         ImageButton img1, img2, img3;
-        Label be, zz, zzz;
+        Label tossLabel, tossNumber, tossUnit;
         Button Button1, Butppan;
-        Frame contentHeight;
+        Frame contentFrame;
 
         static readonly Random random = new Random();
         /// <summary>
@@ -51,7 +51,7 @@ namespace App1.Views
             bool manual = qiGuaFs.SelectedIndex == 1;
             dnmnyg.IsVisible = !manual;
             sdzd.IsVisible = manual;
-            contentHeight.HeightRequest = manual ? 560 : 360;
+            contentFrame.HeightRequest = manual ? 560 : 360;
             Button1_Clicked(sender, e);
         }
 
@@ -74,7 +74,7 @@ namespace App1.Views
                 img.Source = $"yao{face}.png";
             }
             yao += "3012"[backs];
-            zz.Text = Math.Min(yao.Length + 1, 6).ToString();
+            tossNumber.Text = Math.Min(yao.Length + 1, 6).ToString();
             Butppan.IsVisible = yao.Length == 6;
         }
 
@@ -97,7 +97,7 @@ namespace App1.Views
         {
             yao = "";
             tossing = false;
-            zz.Text = "1";
+            tossNumber.Text = "1";
             foreach (var picker in Pickers())
                 picker.SelectedIndex = -1;
             Butppan.IsVisible = false;

@@ -120,12 +120,12 @@ namespace App1.Views
                 Orientation = StackOrientation.Horizontal,
                 HorizontalOptions = LayoutOptions.Center
             };
-            be = new Label { Text = "开始第：", FontSize = Device.GetNamedSize(NamedSize.Body, typeof(Label)) };
-            countStack.Children.Add(be);
-            zz = new Label { Text = "1", TextColor = Color.Red };
-            countStack.Children.Add(zz);
-            zzz = new Label { Text = "次", FontSize = Device.GetNamedSize(NamedSize.Body, typeof(Label)) };
-            countStack.Children.Add(zzz);
+            tossLabel = new Label { Text = "开始第：", FontSize = Device.GetNamedSize(NamedSize.Body, typeof(Label)) };
+            countStack.Children.Add(tossLabel);
+            tossNumber = new Label { Text = "1", TextColor = Color.Red };
+            countStack.Children.Add(tossNumber);
+            tossUnit = new Label { Text = "次", FontSize = Device.GetNamedSize(NamedSize.Body, typeof(Label)) };
+            countStack.Children.Add(tossUnit);
             hintStack.Children.Add(countStack);
             dnmnyg.Children.Add(hintStack);
 
@@ -230,7 +230,7 @@ namespace App1.Views
 
             board.Children.Add(boardStack, (Constraint)null);
 
-            contentHeight = new Frame
+            contentFrame = new Frame
             {
                 Margin = new Thickness(15, 59, 15, 50),
                 BorderColor = borderColor,
@@ -239,7 +239,7 @@ namespace App1.Views
                 HeightRequest = 360,
                 Content = board
             };
-            frameLayout.Children.Add(contentHeight,
+            frameLayout.Children.Add(contentFrame,
                 Constraint.Constant(0), Constraint.Constant(0), Constraint.RelativeToParent(p => p.Width));
 
             Title = "云石子六爻盘";

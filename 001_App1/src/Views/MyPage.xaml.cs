@@ -52,7 +52,7 @@ namespace App1.Views
 
         private void Button_Clicked_1(object sender, EventArgs e)
         {
-            _viewModel.NextPag(null);
+            _viewModel.NextPage(null);
         }
     }
 }
