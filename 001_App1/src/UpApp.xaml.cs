@@ -27,11 +27,9 @@ namespace App1
             // The bar and the message share grid row 1, so one is shown and the other hidden.
             progress.IsVisible = true;
             labMsg.IsVisible = false;
-            var urlEdit = HomePage.url;
-            urlEdit += "/api/Account/DownLoadApp";
             try
             {
-                await versionM.Update(urlEdit);
+                await versionM.Update(HomePage.url + "/api/Account/DownLoadApp");
             }
             catch (Exception ex)
             {
@@ -52,11 +50,9 @@ namespace App1
         {
             // Gives the fraction of the download done; for example, 250 of 1000 gives 0.25. A
             // count of zero makes this decimal division throw.
-            decimal cha = (decimal)s / (decimal)count;
-            var shai = decimal.Round(cha, 2);
-            double sha1 = (double)(double)cha;
+            decimal fraction = (decimal)s / count;
             // ProgressTo animates the bar over one second.
-            await progress.ProgressTo(sha1, 1000, Easing.Linear);
+            await progress.ProgressTo((double)fraction, 1000, Easing.Linear);
         }
     }
 }

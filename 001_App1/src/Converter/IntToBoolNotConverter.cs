@@ -12,7 +12,7 @@ namespace App1.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ((int)value) == 0;
+            return (int)value == 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -11,7 +11,7 @@ namespace App1.Converter
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return ImageSource.FromFile(((int)value) == 1 ? "user.png" : "guashi.png");
+            return ImageSource.FromFile((int)value == 1 ? "user.png" : "guashi.png");
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

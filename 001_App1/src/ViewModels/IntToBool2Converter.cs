@@ -14,12 +14,12 @@ namespace App1.ViewModels
         {
             
            // The cast throws if the bound value is not a boxed int.
-           return ((int)value) != 0;
+           return (int)value != 0;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (((bool)value) != false)
+            if ((bool)value)
             {
                 return 1;
             }

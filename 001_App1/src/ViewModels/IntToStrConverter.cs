@@ -27,7 +27,7 @@ namespace App1.ViewModels
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (((bool)value) != false)
+            if ((bool)value)
             {
                 return 1;
             }

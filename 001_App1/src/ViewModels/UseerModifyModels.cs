@@ -220,12 +220,12 @@ namespace App1.ViewModels
             {
                 // GetPost is called without await, and this form is disposed right after the call
                 // returns.
-                string isE = HttpClientHelper.GetPost(formdata, HomePage.url + "/api/Account/IsExist");
+                string isExist = HttpClientHelper.GetPost(formdata, HomePage.url + "/api/Account/IsExist");
                 formdata.Dispose();
 
-                bool be = JsonConvert.DeserializeObject<bool>(isE);
+                bool exists = JsonConvert.DeserializeObject<bool>(isExist);
              
-                if (!be)
+                if (!exists)
                 {
                     var postData = new MultipartFormDataContent
                     {
@@ -286,14 +286,14 @@ namespace App1.ViewModels
                 Email = Email,
                 Address = Address
                 };
-            var jsonstr = Newtonsoft.Json.JsonConvert.SerializeObject(uModel);
+            var jsonstr = JsonConvert.SerializeObject(uModel);
 
             HttpClient client = HttpClientHelper.HttpClient;
             //授权发送
             client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Bearer", HomePage.tockenStr);
 
             HttpContent httpContent = new StringContent(jsonstr);
-            httpContent.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/json");
+            httpContent.Headers.ContentType = new MediaTypeHeaderValue("application/json");
             string msg;
             try
             {

@@ -23,7 +23,7 @@ namespace App1.ViewModels
 
         public YaoGuaRecordModels()
         {
-            GotoSakCommand = new Command(GotoAsk);
+            GotoAskCommand = new Command(GotoAsk);
             GotoSetCommand = new Command(GotoSet);
             IsloginOutCommand = new Command(IsloginOutF);
             UseerModifyCommand = new Command(UseerModifyF);
@@ -67,8 +67,7 @@ namespace App1.ViewModels
         /// </summary>
         private async Task GetStatistical()
         {          
-            var reViewCount = await HttpClientHelper.GetResponseByGet("/api/Gua/GetStatistical");
-            statisticalEntity= JsonConvert.DeserializeObject<StatisticalEntity>(reViewCount);         
+            statisticalEntity= JsonConvert.DeserializeObject<StatisticalEntity>(await HttpClientHelper.GetResponseByGet("/api/Gua/GetStatistical"));         
         }
 
         public string UserName
@@ -127,7 +126,7 @@ namespace App1.ViewModels
                 return resultStr;
             }
         }
-        public Command GotoSakCommand { get; }
+        public Command GotoAskCommand { get; }
         public Command GotoSetCommand { get; set; }
 
         public Command IsloginOutCommand { get; }

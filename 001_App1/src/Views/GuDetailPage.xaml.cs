@@ -11,9 +11,6 @@ using Rg.Plugins.Popup.Services;
 
 namespace App1.Views
 {
-/// <summary>
-    /// 待確認F1
-    /// </summary>
     [QueryProperty(nameof(ItemId), nameof(ItemId))]
     [QueryProperty(nameof(AdminId), nameof(AdminId))]
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -22,7 +22,7 @@ namespace App1.Views
         public RemarkPage(GuaExample item)
         {
             this.InitializeComponent();
-            // Only the id is kept; confirm builds a fresh GuaExample from it.
+            // Only the id is kept; confirm saves the remark under it.
             this._guid = item.id;
             // The model is kept in a field so the confirm handler can reach its DataStore.
             this.BindingContext = this._remark = new RemarkModels();
@@ -31,10 +31,7 @@ namespace App1.Views
 
         private void Button_Clicked(object sender, EventArgs e)
         {
-            var example = new GuaExample();
-            example.id = this._guid;
-            example.Remark = this.txtRemark.Text;
-            this._remark.DataStore.UpExampRemark(example.id, example.Remark);
+            this._remark.DataStore.UpExampRemark(this._guid, this.txtRemark.Text);
             // PopAllAsync closes every open popup, not just this one, and is not awaited, so the
             // handler returns before the close animation ends.
             PopupNavigation.Instance.PopAllAsync(true);
