@@ -16,7 +16,6 @@ namespace App1.Droid
     {
         public async Task<bool> PayAsync(string body)
         {
-            Java.Lang.Runtime runtime = Java.Lang.Runtime.GetRuntime();
             var activity = Xamarin.Forms.Forms.Context as Android.App.Activity;
             // PayV2 blocks until the payment flow ends, so it runs off the calling thread, which
             // is free while it waits.

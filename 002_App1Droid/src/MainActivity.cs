@@ -67,8 +67,7 @@ namespace App1.Droid
 
             // Shared code sends "Pay" with the order string; the result comes back as "Payed" with
             // the dictionary from PayV2.
-            MessagingCenter.Subscribe<object, string>(this, "Pay", (sender, arg) => {
-                string body = arg;
+            MessagingCenter.Subscribe<object, string>(this, "Pay", (sender, body) => {
                 // PayV2 blocks, so it must not run on the UI thread.
                 Task.Run(() =>
                 {
@@ -79,7 +78,7 @@ namespace App1.Droid
                 });
 
 
-            }); ;
+            });
 
             // Subscriptions and plugins above are set up before the Forms app starts sending
             // messages.
@@ -107,8 +106,8 @@ namespace App1.Droid
         {
             // Asks for write storage after a result that did not answer it, before passing the
             // result on to Essentials; its own answer, allowed or denied, asks nothing more.
-            if (!permissions.Contains("android.permission.WRITE_EXTERNAL_STORAGE"))
-                ActivityCompat.RequestPermissions(this, new string[] { "android.permission.WRITE_EXTERNAL_STORAGE" }, requestCode);
+            if (!permissions.Contains(Android.Manifest.Permission.WriteExternalStorage))
+                ActivityCompat.RequestPermissions(this, new string[] { Android.Manifest.Permission.WriteExternalStorage }, requestCode);
             Xamarin.Essentials.Platform.OnRequestPermissionsResult(requestCode, permissions, grantResults);
 
             base.OnRequestPermissionsResult(requestCode, permissions, grantResults);

@@ -60,7 +60,7 @@ namespace App1.Droid
                 int i = 0;
                 int count = 0;
                 var dir = $"{_context.GetExternalFilesDir("DirectoryDownloads")}/yyzfs";
-                string Download_Path = Path.Combine(dir, "app.apk"); ;
+                string Download_Path = Path.Combine(dir, "app.apk");
                 var url = new Java.Net.URL(apkurl);
                 Java.Net.HttpURLConnection Connection = (Java.Net.HttpURLConnection)url.OpenConnection();
                 Connection.Connect();
@@ -80,7 +80,7 @@ namespace App1.Droid
                     byte[] array = new byte[512];
                     while (true)
                     {
-                        var len = inputs.Read(array, 0, 512);
+                        var len = inputs.Read(array, 0, array.Length);
                         i += len;
                         if (len <= 0)
                             break;

@@ -6,13 +6,6 @@ using System.Net.Http;
 
 namespace Java.Lang
 {
-    public class Runtime
-    {
-        static readonly Runtime Instance = new Runtime();
-
-        public static Runtime GetRuntime() => Instance;
-    }
-
     public class Thread
     {
         readonly System.Threading.Thread thread;
