@@ -59,7 +59,7 @@ namespace App1.Droid
         /// </summary>
         public static void EnqueueWork(Context context, Intent work)
         {
-            // Point to the MyJobIntentService class.
+            // Point to the YourJobIntentService class.
             EnqueueWork(context, Java.Lang.Class.FromType(typeof(YourJobIntentService)), 123, work);
         }
     }

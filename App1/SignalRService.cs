@@ -89,7 +89,7 @@ namespace App1
         /// Restarts the existing connection instead of building a new one; failures are only
         /// logged.
         /// </summary>
-        public async Task startConnection()
+        public async Task StartExistingConnection()
         {
             try
             {
